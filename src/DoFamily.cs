@@ -157,8 +157,8 @@ namespace RalbeTec
 
             }
             // Throws if no symbol matched, because familySymbol is still null.
-            ElementId eid=familySymbol.GetTypeId();
-            ElementType elemType = document.GetElement(eid) as ElementType;
+            // A family symbol is itself the element type whose preview is wanted.
+            ElementType elemType = familySymbol;
             // The preview is requested at 300 by 300 pixels.
             System.Drawing.Size size = new System.Drawing.Size(300,300);
           

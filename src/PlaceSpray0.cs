@@ -46,6 +46,12 @@ namespace RalbeTec
 
         private void ShowWPF()
         {
+            Spray.RequestHandler handler = new Spray.RequestHandler();
+            ExternalEvent exEvent = ExternalEvent.Create(handler);
+            SprayCtrl sprayCtrl = new SprayCtrl(uidoc) { RequestHandler = handler, ExternalEvent = exEvent };
+            WPFDialog dialog = new WPFDialog(exEvent, handler, sprayCtrl);
+            dialog.Title.Content = SprayCtrl.Tiltle;
+            dialog.ShowDialog();
         }
     }
 }
