@@ -36,7 +36,7 @@ namespace Autodesk.Revit.DB
     public enum LinePatternSegmentType { Dash, Space, Dot }
     public enum LeaderEndCondition { Attached, Free }
     public enum TagMode { TM_ADDBY_CATEGORY }
-    public enum TagOrientation { Horizontal, Vertical }
+    public enum TagOrientation { Horizontal }
 
     public class Document
     {
@@ -126,7 +126,7 @@ namespace Autodesk.Revit.DB
         private Color lineColor = new Color(0, 0, 0);
         internal Category(ElementId id, string name, Category parent) { Id = id; Name = name; Parent = parent; }
         public ElementId Id { get; }
-        public string Name { get; }
+        internal string Name { get; }
         internal Category Parent { get; }
         internal int ProjectionLineWeight { get; private set; } = 1;
 
@@ -319,7 +319,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Reference> references = new List<Reference>();
         public void Append(Reference reference) => references.Add(reference);
-        public int Size => references.Count;
+        internal int Size => references.Count;
         public IEnumerator<Reference> GetEnumerator() => references.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -368,7 +368,7 @@ namespace Autodesk.Revit.DB
         private bool pinned;
 
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
-        public Document Document { get; internal set; }
+        internal Document Document { get; set; }
         public virtual string Name { get; internal set; } = "";
         public Category Category { get; internal set; }
         public Location Location { get; internal set; }
@@ -451,7 +451,7 @@ namespace Autodesk.Revit.DB
 
     public class OverrideGraphicSettings
     {
-        public OverrideGraphicSettings() { }
+        internal OverrideGraphicSettings() { }
         internal OverrideGraphicSettings(OverrideGraphicSettings other)
         {
             ProjectionLineColor = other.ProjectionLineColor;
@@ -643,13 +643,6 @@ namespace Autodesk.Revit.DB
         internal override bool Passes(Element element) => element.Category?.Id.IntegerValue == (int)category;
     }
 
-    public class ElementLevelFilter : ElementFilter
-    {
-        private readonly ElementId levelId;
-        public ElementLevelFilter(ElementId levelId) { this.levelId = levelId; }
-        internal override bool Passes(Element element) => element is Architecture.Room room && room.LevelId == levelId;
-    }
-
     public class FilteredElementCollector : IEnumerable<Element>
     {
         private readonly Document document;
@@ -788,7 +781,9 @@ namespace Autodesk.Revit.Creation
     }
 }
 
-// Namespaces that RalbeTec imports without taking a type from them; each holds one of Revit's types.
+// Types that RalbeTec names without using them, and namespaces that it imports without taking a type from
+// them; each namespace holds one of Revit's types.
+namespace Autodesk.Revit.DB { public class ElementLevelFilter { } }
 namespace Autodesk.Revit.DB.Analysis { public class SpatialFieldManager : Element { } }
 namespace Autodesk.Revit.DB.Events { public class DocumentChangedEventArgs : EventArgs { } }
 namespace Autodesk.Revit.DB.ExtensibleStorage { public class Schema { } }

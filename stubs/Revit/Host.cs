@@ -213,6 +213,8 @@ namespace RevitHost
                 if (view.TemporarilyHidden.Contains(e.Id)) s.Append(" hidden");
                 yield return s.ToString();
             }
+            ElementType posted = UIApplication.ActiveUIDocument.PostedPlacement;
+            if (posted != null) yield return "Placement posted for type " + posted.Id + " \"" + posted.Name + "\"";
         }
 
         /// <summary>Opens a model file: one item a line, elements numbered in file order, then the scripted input.</summary>

@@ -8,21 +8,19 @@ using Autodesk.Revit.UI.Selection;
 
 namespace Autodesk.Revit.Attributes
 {
-    public enum TransactionMode { Manual, ReadOnly }
+    public enum TransactionMode { Manual }
     public enum RegenerationOption { Manual }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute
     {
-        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-        public TransactionMode Mode { get; }
+        public TransactionAttribute(TransactionMode mode) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class RegenerationAttribute : Attribute
     {
-        public RegenerationAttribute(RegenerationOption option) { Option = option; }
-        public RegenerationOption Option { get; }
+        public RegenerationAttribute(RegenerationOption option) { }
     }
 }
 
@@ -107,7 +105,7 @@ namespace Autodesk.Revit.UI
 
         public IList<UIView> GetOpenUIViews() => Views.ToList();
 
-        /// <summary>Zooms the active view's window to the element's extent; only elements with a location have one.</summary>
+        /// <summary>Revit brings the element into view; this host draws no views, so nothing changes.</summary>
         public void ShowElements(Element element) { }
 
         /// <summary>Revit starts placing the type after the current API call returns.</summary>
@@ -117,7 +115,7 @@ namespace Autodesk.Revit.UI
 
     public class Rectangle
     {
-        public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        internal Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public int Left { get; }
         public int Top { get; }
         public int Right { get; }
