@@ -123,18 +123,13 @@ namespace Autodesk.Revit.DB
 
     public class Category
     {
-        private Color lineColor = new Color(0, 0, 0);
         internal Category(ElementId id, string name, Category parent) { Id = id; Name = name; Parent = parent; }
         public ElementId Id { get; }
         internal string Name { get; }
         internal Category Parent { get; }
         internal int ProjectionLineWeight { get; private set; } = 1;
 
-        public Color LineColor
-        {
-            get => lineColor;
-            set => lineColor = value;
-        }
+        public Color LineColor { get; set; } = new Color(0, 0, 0);
 
         public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType)
         {

@@ -80,9 +80,12 @@ namespace RevitHost
                 string text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string
                     ?? string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text));
                 var button = form.Controls.OfType<Button>().FirstOrDefault(b => Current.presses.Count > 0 && b.Text == Current.presses.Peek());
-                if (button != null) Current.presses.Dequeue();
-                if (button != null) button.PerformClick();
-                else form.Close();
+                if (button == null) form.Close();
+                else
+                {
+                    Current.presses.Dequeue();
+                    button.PerformClick();
+                }
                 Current.Dialogs.Add(form.Text + ": " + text + " -> " + (button == null ? "closed" : form.DialogResult.ToString()));
                 Console.WriteLine("[Window] " + Current.Dialogs.Last());
             }
@@ -116,7 +119,7 @@ namespace RevitHost
             }
         }
 
-        internal void AddCommand(Type type, string text)
+        private void AddCommand(Type type, string text)
         {
             string commandId = "CustomCtrl_%CustomCtrl_%Add-Ins%External Tools%" + text;
             Commands[commandId] = type;
