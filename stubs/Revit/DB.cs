@@ -439,9 +439,7 @@ namespace Autodesk.Revit.DB
             document.Elements.Values.OfType<LinePatternElement>().FirstOrDefault(p => p.Name == name);
 
         public static LinePatternElement Create(Document document, LinePattern linePattern) =>
-            document.Add(new LinePatternElement { Name = linePattern.Name, Pattern = linePattern });
-
-        internal LinePattern Pattern { get; private set; }
+            document.Add(new LinePatternElement { Name = linePattern.Name });
     }
 
     public class OverrideGraphicSettings
@@ -595,7 +593,6 @@ namespace Autodesk.Revit.DB
     public class IndependentTag : Element
     {
         internal ElementId TaggedElementId { get; set; }
-        internal bool HasLeader { get; set; }
         public LeaderEndCondition LeaderEndCondition { get; set; }
         public XYZ LeaderElbow { get; set; }
         public XYZ TagHeadPosition { get; set; }
@@ -707,14 +704,12 @@ namespace Autodesk.Revit.DB.Plumbing
                 Name = type.Name,
                 Category = document.Settings.Categories.get_Item(BuiltInCategory.OST_PipeCurves),
                 Location = new LocationCurve(Line.CreateBound(startPoint, endPoint)),
-                SystemTypeId = systemTypeId,
                 LevelId = levelId,
             });
             pipe.ChangeTypeId(pipeTypeId);
             return pipe;
         }
 
-        internal ElementId SystemTypeId { get; set; }
         internal ElementId LevelId { get; set; }
     }
 }
@@ -765,7 +760,7 @@ namespace Autodesk.Revit.Creation
         }
 
         public IndependentTag NewTag(View view, Element elemToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt) =>
-            Document.Add(new IndependentTag { TaggedElementId = elemToTag.Id, HasLeader = addLeader, TagHeadPosition = pnt });
+            Document.Add(new IndependentTag { TaggedElementId = elemToTag.Id, TagHeadPosition = pnt });
 
         private Category Lines => Document.Settings.Categories.get_Item(BuiltInCategory.OST_Lines);
     }
