@@ -15,6 +15,7 @@ namespace RalbeTec
         /// Static, so the caption can be read without creating the control.
         /// </summary>
         public static string Tiltle = "测试";
+        public WPF wpf { get; set; }
         public UcTest()
         {
             InitializeComponent();
