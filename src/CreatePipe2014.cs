@@ -15,6 +15,12 @@ namespace RalbeTec
         {
             UIApplication uiapp = commandData.Application;
             Document doc = uiapp.ActiveUIDocument.Document;
+            // A view with no level, such as a 3D view, gives the pipe no level to sit on.
+            if (doc.ActiveView.GenLevel == null)
+            {
+                messages = "当前视图没有标高";
+                return Result.Failed;
+            }
             Transaction ts = new Transaction(doc);
             ts.Start("createPipe");
             FilteredElementCollector f = new FilteredElementCollector(doc);

@@ -14,10 +14,10 @@ namespace RalbeTec
         {
             UIDocument uidoc = commandData.Application.ActiveUIDocument;
             Document doc = uidoc.Document;
-            // Anything other than a wall is ignored, and the command still reports success. The
-            // wall's location curve must be a Line, otherwise reading Direction throws.
+            // Anything other than a wall is ignored, and the command still reports success. A
+            // curved wall, whose location curve is not a Line, is ignored the same way.
             var wall = doc.GetElement(uidoc.Selection.PickObject(ObjectType.Element)) as Wall;
-            if (wall != null)
+            if (wall != null && (wall.Location as LocationCurve).Curve is Line)
             {
                 ReferenceArray arr = new ReferenceArray();
                 Line l = (wall.Location as LocationCurve).Curve as Line;

@@ -48,8 +48,7 @@ namespace RalbeTec
         /// <returns></returns>
         public static FamilySymbol GetFamilySymbol(Document document, BuiltInCategory builtInCategory, string familySymbolName)
         {
-            // Stays null when no type of that name exists in the category, and the IsActive check
-            // below then throws.
+            // Stays null when no type of that name exists in the category, and null is returned.
             FamilySymbol familySymbolType = null;
             List<FamilySymbol> listSymbol = GetFamilySymbolList(document, builtInCategory);
             foreach (var item in listSymbol)
@@ -65,7 +64,7 @@ namespace RalbeTec
             }
             // A symbol must be active before an instance can be placed; activating it changes the
             // document, so this needs an open transaction.
-            if (!familySymbolType.IsActive)
+            if (familySymbolType != null && !familySymbolType.IsActive)
                 familySymbolType.Activate();
             return familySymbolType;
 

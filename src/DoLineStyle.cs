@@ -66,11 +66,12 @@ namespace RalbeTec
             // so the lookup finds it rather than creating again.
             graphics = GetGraphicsStyle(document, graphicsStyleName, color,lineWeight);
 
-            // Throws when the document has no line pattern named "Center", because Id is read
-            // without a null check.
+            // A document without a line pattern named "Center" keeps the default end segment
+            // pattern.
             LinePatternElement linePatternElement = LinePatternElement.GetLinePatternElementByName(document, "Center");
 
-            SetParameter(document, "End Segment Pattern", linePatternElement.Id, graphics);
+            if (linePatternElement != null)
+                SetParameter(document, "End Segment Pattern", linePatternElement.Id, graphics);
 
             return graphics;
 

@@ -21,8 +21,8 @@ namespace RalbeTec
 
             // ShowDialog blocks until the form is closed, so Revit stays unavailable while it is
             // open.
-            Form1 f1 = new Form1();
-            f1.ShowDialog();
+            using (Form1 f1 = new Form1())
+                f1.ShowDialog();
             return Result.Succeeded;
         }
 

@@ -48,13 +48,14 @@ namespace DotNet.Revit.InvokeCommand
     {
         public Result Execute(ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
         {
-            // Every run adds another handler, so after two runs each ribbon click shows two
-            // message boxes.
+            // The handler is static and removed before it is added, so a later run does not add a
+            // second message box to each ribbon click.
+            Autodesk.Windows.ComponentManager.ItemExecuted -= ComponentManager_ItemExecuted;
             Autodesk.Windows.ComponentManager.ItemExecuted += ComponentManager_ItemExecuted;
             return Result.Succeeded;
         }
 
-        private void ComponentManager_ItemExecuted(object sender, RibbonItemExecutedEventArgs e)
+        private static void ComponentManager_ItemExecuted(object sender, RibbonItemExecutedEventArgs e)
         {
             // Events without an item are ignored.
             if (e.Item == null) { return;}

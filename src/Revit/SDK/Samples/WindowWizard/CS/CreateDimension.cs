@@ -11,7 +11,7 @@ namespace Revit.SDK.Samples.WindowWizard.CS
     /// </summary>
     class CreateDimension
     {
-        Document m_document; // a document representing a new window family
+        Autodesk.Revit.DB.Document m_document; // a document representing a new window family
 
         Autodesk.Revit.ApplicationServices.Application m_application;
 
@@ -20,7 +20,7 @@ namespace Revit.SDK.Samples.WindowWizard.CS
         /// </summary>
         /// <param name="app">Revit Application</param>
         /// <param name="doc">Revit Document</param>
-        public CreateDimension (Autodesk.Revit.ApplicationServices.Application app, Document doc)
+        public CreateDimension (Autodesk.Revit.ApplicationServices.Application app, Autodesk.Revit.DB.Document doc)
         {
             m_application = app;
             m_document = doc;
