@@ -8,6 +8,7 @@ using Autodesk.Revit.UI.Selection;
 using System.Windows.Interop;
 using System.Windows.Forms;
 using Gma.UserActivityMonitor;
+using RalbeTec.ExtEvent;
 using Point = System.Drawing.Point;
 namespace RalbeTec
 {
@@ -30,6 +31,7 @@ namespace RalbeTec
         private XYZ pt1 = null;
         private Line line = null;
         private ModelLine modelLine = null;
+        private ExternalEventHelper helper;
         public Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string message,
             Autodesk.Revit.DB.ElementSet elements)
         {
@@ -46,7 +48,9 @@ namespace RalbeTec
             line = Line.CreateBound(pt0, pt1);
             modelLine = doc.Create.NewModelCurve(line, doc.ActiveView.SketchPlane) as ModelLine;
             tr.Commit();
-            // The handlers outlive Execute, so the drag goes on after the command has returned.
+            // The handlers outlive Execute, so the drag goes on after the command has returned,
+            // and each move reaches the model through an external event.
+            helper = new ExternalEventHelper(uiApp);
             try
             {
                 HookManager.MouseMove += new MouseEventHandler(HookManager_MouseMove);
@@ -67,16 +71,20 @@ namespace RalbeTec
         }
         private void HookManager_MouseMove(object sender, MouseEventArgs e)
         {
-            // Every move deletes the line and builds a new one in its own committed transaction,
-            // so each move is a separate undo step.
-            Transaction tr = new Transaction(doc, "DragElement");
-            tr.Start();
-            doc.Delete(modelLine.Id);
-            pt1 = PointToXYZ(e.Location);
-            line = Line.CreateBound(pt0, pt1);
-            modelLine = doc.Create.NewModelCurve(line, doc.ActiveView.SketchPlane) as ModelLine;
-            tr.Commit();
-            doc.Regenerate();
+            // The hook calls this outside any Revit API context, so the change waits for Revit to
+            // run the external event. Every move deletes the line and builds a new one in its own
+            // committed transaction, so each move is a separate undo step.
+            helper.Invoke(app =>
+            {
+                Transaction tr = new Transaction(doc, "DragElement");
+                tr.Start();
+                doc.Delete(modelLine.Id);
+                pt1 = PointToXYZ(e.Location);
+                line = Line.CreateBound(pt0, pt1);
+                modelLine = doc.Create.NewModelCurve(line, doc.ActiveView.SketchPlane) as ModelLine;
+                doc.Regenerate();
+                tr.Commit();
+            }, "DragElement");
         }
 
         /// <summary>
@@ -117,9 +125,9 @@ namespace RalbeTec
             double y_docRange = p2.Y - p1.Y;
             double x_delta = x_docRange * x_scale;
             double y_delta = y_docRange * y_scale;
-            // Z is the active view's level elevation. The mapping holds only when the screen axes
-            // are model X and Y, as in a plan view.
-            XYZ docPoint = new XYZ(p1.X + x_delta, p1.Y + y_delta, av.GenLevel.Elevation);
+            // Z is the picked point's, so a view with no level works too. The mapping holds only
+            // when the screen axes are model X and Y, as in a plan view.
+            XYZ docPoint = new XYZ(p1.X + x_delta, p1.Y + y_delta, pt0.Z);
             return docPoint;
         }
     }

@@ -12,8 +12,9 @@ namespace RalbeTec
             InitializeComponent();
 
             // Subscribing starts the library's global mouse hook, so moves outside this form also
-            // raise the event.
+            // raise the event; closing the form unsubscribes.
             HookManager.MouseMove += HookManager_MouseMove;
+            FormClosed += (s, e) => HookManager.MouseMove -= HookManager_MouseMove;
         }
 
         void HookManager_MouseMove(object sender, MouseEventArgs e)

@@ -53,21 +53,23 @@ namespace RalbeTec
             base.OnClosed(e);
         }
         /// <summary>
-        /// Disabling the whole window would also disable the close button, so it is switched back
-        /// on to keep the dialog closable while busy.
+        /// Only the content and the buttons are disabled, not the whole window, whose disabled
+        /// state the close button would inherit, so the dialog stays closable while busy.
         /// </summary>
         private void EnableCommands(bool status)
         {
-            this.IsEnabled = status;
+            this.grid.IsEnabled = this.grid2.IsEnabled = status;
             if (status == false) this.closeGrid.IsEnabled = true;
         }
 
         /// <summary>
         /// The int is cast to whichever RequestId enum matches the handler's exact type; a handler
-        /// of any other type gets no request, but the event is still raised.
+        /// of any other type gets no request, but the event is still raised. A window made without
+        /// an external event makes no request.
         /// </summary>
         public void MakeRequest(int request)
         {
+            if (myExEvent == null) return;
             if (myHandler.GetType() == typeof(RalbeTec.Spray.RequestHandler))
             {
                 RalbeTec.Spray.RequestHandler spraywpfHandler = myHandler as RalbeTec.Spray.RequestHandler;

@@ -67,6 +67,12 @@ namespace RalbeTec.Tests
             Assert.Equal("(10, 10, 0)-(11, 10, 0)", Assert.Single(s.All<ModelLine>()).GeometryCurve.ToString());
             s.Idle();
             Assert.Equal("(10, 10, 0)-(20, 15, 0)", Assert.Single(s.All<ModelLine>()).GeometryCurve.ToString());
+
+            // A view with no level, such as a 3D view with a work plane.
+            s = Model.Open("pickpoint 10 10 0\nmouse move 300 250\n", "view \"3D\" 0\nwindow 100 100 500 400 0 0 40 30\n");
+            s.Click("RalbeTec.DragElement");
+            s.Idle();
+            Assert.Equal("(10, 10, 0)-(20, 15, 0)", Assert.Single(s.All<ModelLine>()).GeometryCurve.ToString());
         }
 
         [Fact]

@@ -19,9 +19,9 @@ namespace RalbeTec.Tests
         private const string Base = "level \"Level 1\" 0\nview \"Level 1\" 1\nwindow 100 100 500 400 0 0 40 30\n"
             + "pipetype \"Standard\"\npipingsystem \"Domestic Cold Water\"\nlinepattern \"Center\"\n";
 
-        public static Session Open(string model = "")
+        public static Session Open(string model = "", string start = Base)
         {
-            var session = Session.Open(Base + model);
+            var session = Session.Open(start + model);
             session.LoadManifest(Path.Combine(Path.GetDirectoryName(typeof(Model).Assembly.Location), "RalbeTec.addin"));
             return session;
         }

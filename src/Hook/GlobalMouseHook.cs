@@ -70,7 +70,7 @@ namespace RalbeTec.Hook
                 uidoc = uiapp.ActiveUIDocument;
                 doc = uidoc.Document;
                 // Take has already cleared the slot, so a request whose handler throws is not
-                // retried.
+                // retried; its error is shown.
                 switch (Request.Take())
                 {
                     case RequestId.None:
@@ -87,7 +87,10 @@ namespace RalbeTec.Hook
 
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void DrawCross(Autodesk.Revit.UI.UIApplication uiapp)
@@ -99,17 +102,20 @@ namespace RalbeTec.Hook
         int weight = 5;
         private void ChangeColor()
         {
-            Autodesk.Revit.DB.Transaction transaction = new Autodesk.Revit.DB.Transaction(uidoc.Document, "ChangeModleLine");
-            transaction.Start();
-            var v = doc.ActiveView;
-            // eleId must be set before this request is made. The existing overrides are read and
-            // written back, so settings other than colour and weight are kept.
-            var g = v.GetElementOverrides(eleId);
-            g.SetProjectionLineColor(new Autodesk.Revit.DB.Color(255, 0, 0));
-            g.SetProjectionLineWeight(10);
-            v.SetElementOverrides(eleId, g);
+            using (Autodesk.Revit.DB.Transaction transaction = new Autodesk.Revit.DB.Transaction(uidoc.Document, "ChangeModleLine"))
+            {
+                transaction.Start();
+                var v = doc.ActiveView;
+                // eleId must be set before this request is made; if not, disposal rolls the
+                // transaction back. The existing overrides are read and written back, so settings
+                // other than colour and weight are kept.
+                var g = v.GetElementOverrides(eleId);
+                g.SetProjectionLineColor(new Autodesk.Revit.DB.Color(255, 0, 0));
+                g.SetProjectionLineWeight(10);
+                v.SetElementOverrides(eleId, g);
 
-            transaction.Commit();
+                transaction.Commit();
+            }
         }
 
         public Autodesk.Revit.DB.XYZ Positon { get => az; set => az = value; }

@@ -14,13 +14,9 @@ namespace RalbeTec.Hook
         /// </summary>
         public POINT pt;
         /// <summary>
-        /// Specifies information associated with the message. 
+        /// A handle to the window that will receive the mouse message.
         /// </summary>
-        public Int32 mouseData;
-        /// <summary>
-        /// Specifies whether the event was injected. 
-        /// </summary>
-        public Int32 flags;
+        public IntPtr hwnd;
         /// <summary>
         /// Specifies the hit-test code.
         /// </summary>
@@ -28,6 +24,6 @@ namespace RalbeTec.Hook
         /// <summary>
         /// Specifies extra information associated with the message. 
         /// </summary>
-        public UInt32 dwExtraInfo;
+        public UIntPtr dwExtraInfo;
     }
 }

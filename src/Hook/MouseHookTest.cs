@@ -27,8 +27,8 @@ namespace RalbeTec.Hook
                 {
                     ElementMonitor.Register(uiApp);
                 }
-                // Each run adds another subscription, so after three runs one double-click calls
-                // the handler three times.
+                // The previous run's subscription is replaced, so one double-click opens one panel.
+                if (m_Instance != null) ElementMonitor.Instance.DoubleClickElement -= m_Instance.OnRaiseDoubleClickElement;
                 ElementMonitor.Instance.DoubleClickElement += OnRaiseDoubleClickElement;
                 // The latest run replaces the instance and helper that earlier runs set.
                 m_Instance = this;
@@ -64,8 +64,8 @@ namespace RalbeTec.Hook
                     // This is an exact type match, so a type derived from Pipe is not handled.
                     if ( e.Element.GetType() == typeof(Autodesk.Revit.DB.Plumbing.Pipe) )
                     {
-                        // The lookup uses the document from the last Execute run.
-                        uc = new TestUc(doc.GetElement(e.Element.Id));
+                        // The element comes from the document it was double-clicked in.
+                        uc = new TestUc(e.Element);
                         // Each double-click opens a new panel, and earlier panels stay open.
                         WPF wpf=new WPF(uc);
                         wpf.Title.Content = TestUc.Tiltle;
@@ -93,8 +93,8 @@ namespace RalbeTec.Hook
 
         private int OnRaiseMoveMouse(object sender, MovePointEventArgs e)
         {
-            // Moves are ignored until a panel has been created, or while Click is set.
-            if (uc == null||Click)
+            // Moves are followed only once a panel has been created and while Click is set.
+            if (uc == null||!Click)
                 return 0;
 
             XYZ _point = e.Positon;
@@ -108,7 +108,7 @@ namespace RalbeTec.Hook
 
         private int OnRaiseUpClickElement(object sender, ClickPointEventArgs e)
         {
-            if (uc == null||Click)
+            if (uc == null||!Click)
                 return 0;
 
             Positon = e.Positon;

@@ -28,13 +28,13 @@ namespace RalbeTec.Hook
         private void Button0_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.ColorDialog pickerUI = new System.Windows.Forms.ColorDialog();
-            // If the dialog is cancelled, color keeps its default value, with R, G and B all 0,
-            // and that colour is still applied.
+            // If the dialog is cancelled, the element's colour is left as it was.
             System.Drawing.Color color = new System.Drawing.Color();
             if (pickerUI.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 color = pickerUI.Color;
             }
+            else return;
             helper.Invoke(m =>
             {
                 var uidoc = m.ActiveUIDocument;
@@ -167,11 +167,9 @@ namespace RalbeTec.Hook
                         id.ChangeTypeId(tag.Id);
                         id.LeaderEndCondition = LeaderEndCondition.Free;
 
-
-                        id = DoTag.GetTag(doc, _element, true, pt0);
-                        // The elbow follows MouseHookTest.Positon, and the head stays 1 ft to the
-                        // right of it.
-                        pt1 = MouseHookTest.Positon;
+                        // The elbow follows MouseHookTest.Positon, once the mouse has given one, and
+                        // the head stays 1 ft to the right of it.
+                        pt1 = MouseHookTest.Positon ?? pt1;
                         pt2 = pt1 + new XYZ(1, 0, 0);
                         id.LeaderElbow = pt1;
                         id.TagHeadPosition = pt2;

@@ -42,6 +42,8 @@ namespace Autodesk.Revit.DB
     {
         internal readonly SortedDictionary<int, Element> Elements = new SortedDictionary<int, Element>();
         internal Transaction OpenTransaction;
+        /// <summary>Set while Revit is idle and no add-in call is running, as when mouse hooks fire.</summary>
+        internal bool OutsideApiContext;
         private int nextId = 1;
 
         internal Document()
@@ -68,7 +70,7 @@ namespace Autodesk.Revit.DB
             return new List<ElementId> { elementId };
         }
 
-        public void Regenerate() { }
+        public void Regenerate() => CheckModifiable();
 
         internal T Add<T>(T element) where T : Element
         {
@@ -163,6 +165,8 @@ namespace Autodesk.Revit.DB
         {
             if (document.OpenTransaction != null)
                 throw new InvalidOperationException("Starting a new transaction is not permitted while another one is open.");
+            if (document.OutsideApiContext)
+                throw new InvalidOperationException("Starting a transaction from an external application running outside of API context is not allowed.");
             name = transactionName;
             Undo = new List<Action>();
             document.OpenTransaction = this;

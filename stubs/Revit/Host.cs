@@ -162,15 +162,18 @@ namespace RevitHost
             LastMessage = message;
         }
 
-        /// <summary>Revit idle: pending external events run, then the scripted mouse input is replayed.</summary>
+        /// <summary>Revit idle: pending external events run, then the scripted mouse input is replayed outside
+        /// any API context, each input followed by the external events it raised.</summary>
         internal void Idle()
         {
             ExternalEvent.RunPending(UIApplication);
             foreach (string[] input in mouseInput)
             {
                 int x = int.Parse(input[2]), y = int.Parse(input[3]);
+                Document.OutsideApiContext = true;
                 if (input[1] == "move") HookManager.SimulateMouseMove(x, y);
                 else HookManager.SimulateMouseClick(x, y);
+                Document.OutsideApiContext = false;
                 ExternalEvent.RunPending(UIApplication);
             }
         }
@@ -245,12 +248,12 @@ namespace RevitHost
                     case "level": doc.Add(new Level { Name = t[1], Elevation = D(2) }); break;
                     case "view":
                         var level = (Level)doc.GetElement(Id(t[2]));
-                        var view = doc.Add(new ViewPlan { Name = t[1], GenLevel = level, SketchPlane = new SketchPlane(new Plane(new XYZ(0, 0, level.Elevation))) });
+                        var view = doc.Add(new ViewPlan { Name = t[1], GenLevel = level, SketchPlane = new SketchPlane(new Plane(new XYZ(0, 0, level?.Elevation ?? 0))) });
                         if (doc.ActiveView == null) doc.ActiveView = view;
                         break;
                     case "window":
                         View last = doc.Elements.Values.OfType<View>().Last();
-                        uidoc.Views.Add(new UIView(last.Id, new Rectangle((int)D(1), (int)D(2), (int)D(3), (int)D(4)), P(5, last.GenLevel.Elevation), P(7, last.GenLevel.Elevation)));
+                        uidoc.Views.Add(new UIView(last.Id, new Rectangle((int)D(1), (int)D(2), (int)D(3), (int)D(4)), P(5, last.GenLevel?.Elevation ?? 0), P(7, last.GenLevel?.Elevation ?? 0)));
                         break;
                     case "wall": doc.Add(new Wall { Location = new LocationCurve(Line.CreateBound(P(1, 0), P(3, 0))), Width = D(5), Height = D(6) }); break;
                     case "room":
