@@ -66,9 +66,8 @@ namespace RalbeTec
         public static XYZ pvec(Plane s)
         //返回平面法线
         {
-            // Treats the plane's XVec, YVec and Origin as three points on the plane, not as axes,
-            // and returns an unnormalized normal (XVec-YVec)×(YVec-Origin).
-            return xmult(subt(s.XVec, s.YVec), subt(s.YVec, s.Origin));
+            // XVec and YVec are the plane's axes, so their cross product is its normal.
+            return xmult(s.XVec, s.YVec);
         }
 
 
@@ -256,8 +255,8 @@ namespace RalbeTec
         public static double ptoplane(XYZ p, Plane s)
         //求点到平面距离
         {
-            // Uses XVec as the point on the plane, which matches the three-point reading in pvec.
-            return Math.Abs(dmult(pvec(s), subt(p, s.XVec))) / vlen(pvec(s));
+            // Origin is the point on the plane.
+            return Math.Abs(dmult(pvec(s), subt(p, s.Origin))) / vlen(pvec(s));
         }
 
 

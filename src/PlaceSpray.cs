@@ -40,7 +40,9 @@ namespace RalbeTec
             doc = uidoc.Document;
             // The work is split into three commits on the same Transaction object: the temporary
             // boundary model curves must exist in the document before the user can pick them as
-            // edges.
+            // edges. The transaction group undoes every commit if a later step fails.
+            TransactionGroup transactionGroup = new TransactionGroup(doc, "PlaceSpray");
+            transactionGroup.Start();
             Transaction transaction = new Transaction(doc, "PlaceSpray");
             transaction.Start();
             try
@@ -57,12 +59,14 @@ namespace RalbeTec
                 // SetDetailCurve, so SetDetailCurve must run first.
                 Group group = doc.Create.NewGroup(elementIdCol);
                 transaction.Commit();
+                transactionGroup.Assimilate();
                 return Autodesk.Revit.UI.Result.Succeeded;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
                 transaction.RollBack();
+                transactionGroup.RollBack();
                 return Autodesk.Revit.UI.Result.Failed;
             }
         }
@@ -293,7 +297,7 @@ namespace RalbeTec
         }
         /// <summary>
         /// Keeps the first two boundary hits only, so this is correct for convex rooms; a concave
-        /// outline can yield a chord that leaves the room. Arcs cast to null lines.
+        /// outline can yield a chord that leaves the room. Arc segments are skipped.
         /// </summary>
         private Line GetPolygonClipLine(List<Curve> listCurve, Line line)
         {
@@ -303,7 +307,7 @@ namespace RalbeTec
             foreach (Curve c in listCurve)
             {
                 Line line0 = c as Line;
-                if (!GeoMath.parallel(line0, line))
+                if (line0 != null && !GeoMath.parallel(line0, line))
                 {
                     XYZ xyz = GeoMath.intersection(line0, line);
                     if (GeoMath.dot_online(xyz, line0))

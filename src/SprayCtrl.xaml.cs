@@ -74,10 +74,20 @@ namespace RalbeTec
         }
         /// <summary>
         /// Runs again on every hazard change and resets the family and type to the first ones in
-        /// the lists.
+        /// the lists. Its handlers are detached first, so none is attached twice and resetting the
+        /// lists fires none of them.
         /// </summary>
         private void InitCtrl()
         {
+            comboBox0.SelectionChanged -= comboBox0_SelectionChanged;
+            comboBox1.SelectionChanged -= comboBox1_SelectionChanged;
+            comboBox2.SelectionChanged -= comboBox2_SelectionChanged;
+            rb01.Checked -= rb01_Checked;
+            rb02.Checked -= rb01_Checked;
+            rb03.Checked -= rb01_Checked;
+            rb11.Checked -= rb11_Checked;
+            rb12.Checked -= rb11_Checked;
+            rb13.Checked -= rb11_Checked;
             tb0.Text = b0.ToString();
             tba.Text = ba.ToString();
             tbb.Text = bb.ToString();
@@ -88,12 +98,12 @@ namespace RalbeTec
             comboBox0.SelectionChanged += comboBox0_SelectionChanged;
             var familys = DoFamily.GetFamilyNameList(doc, builtInCategory);
             comboBox1.ItemsSource = familys;
-            // First() throws when the document has no sprinkler family loaded.
-            familyName = familys.First();
+            // With no sprinkler family loaded, both lists are empty and familySymbol stays null.
+            familyName = familys.FirstOrDefault();
             comboBox1.ItemsSource = familys;
             comboBox1.SelectedItem = familyName;
             var types = DoFamily.GetFamilySymbolNameList(doc, builtInCategory, familyName);
-            familySymbolName = types.First();
+            familySymbolName = types.FirstOrDefault();
             comboBox2.ItemsSource = types;
             comboBox2.SelectedItem = familySymbolName;
             familySymbol = DoFamily.GetFamilySymbol(doc, builtInCategory, familySymbolName);
@@ -166,8 +176,8 @@ namespace RalbeTec
         {
             double num1 = Math.Ceiling(longSide / bb);
             // A side no longer than bb gets one head, so the spacing is 0 and d1 becomes half the
-            // side.
-            longd2 = num1 == 1 ? 0 : longSide / num1;
+            // side; a zero side gives 0 for both.
+            longd2 = num1 <= 1 ? 0 : longSide / num1;
             longd2 = Math.Floor(longd2 / bn) * bn;
             longd1 = (longSide - longd2 * (num1 - 1)) / 2;
             // Rounding up keeps the last head at or inside the mirrored edge distance, while the
@@ -175,7 +185,7 @@ namespace RalbeTec
             longd1 = Math.Ceiling(longd1 / bn) * bn;
 
             double num2 = Math.Ceiling(shortSide / bb);
-            shord2 = num2 == 1 ? 0 : shortSide / num2;
+            shord2 = num2 <= 1 ? 0 : shortSide / num2;
             shord2 = Math.Floor(shord2 / bn) * bn;
             shord1 = (shortSide - shord2 * (num2 - 1)) / 2;
             shord1 = Math.Ceiling(shord1 / bn) * bn;
@@ -231,9 +241,9 @@ namespace RalbeTec
         {
             System.Windows.Controls.TextBox tb = sender as System.Windows.Controls.TextBox;
             double value;
-            // Text that cannot be parsed, such as "-" or an empty box, leaves the previous modulus
-            // in place.
-            if (double.TryParse(tb.Text, out value))
+            // Text that cannot be parsed, such as "-" or an empty box, and a modulus that is not
+            // positive leave the previous modulus in place.
+            if (double.TryParse(tb.Text, out value) && value > 0)
                 bn = value;
         }
 
@@ -333,10 +343,10 @@ namespace RalbeTec
             // against an empty box.
             listBox0.SelectionChanged -= listBox0_SelectionChanged;
             listBox0.Items.Clear();
-            // GenLevel is null for views that have no associated level.
+            // GenLevel is null for views that have no associated level, and they list no rooms.
             Autodesk.Revit.DB.Level level = doc.ActiveView.GenLevel;
-            lb01.Content = level.Name;
-            List<string> names=DoRoom.GetLevelRoom(doc, level);
+            lb01.Content = level?.Name;
+            List<string> names=level == null ? new List<string>() : DoRoom.GetLevelRoom(doc, level);
             foreach (var name in names)
             {
                 CheckBox cb = new CheckBox()

@@ -39,6 +39,9 @@ namespace RalbeTec.Tests
             Assert.False(GeoMath.same_side(new XYZ(0, 1, 0), new XYZ(5, -3, 0), AlongX));
             Assert.True(GeoMath.opposite_side(new XYZ(0, 1, 0), new XYZ(5, -3, 0), AlongX));
             Assert.False(GeoMath.opposite_side(new XYZ(1, 0, 0), new XYZ(5, -3, 0), AlongX));
+            var raised = new Plane(new XYZ(0, 0, 5));
+            Assert.Equal("(0, 0, 1)", GeoMath.pvec(raised).ToString());
+            Assert.Equal(4, GeoMath.ptoplane(new XYZ(3, 4, 9), raised), 9);
         }
 
         [Fact]

@@ -147,8 +147,8 @@ namespace RalbeTec.Spray
         //删除房间里的喷淋线
         private void DeleteRoomSpary()
         {
-            // Sprinklers are matched to the current room by room name, so any room sharing that
-            // name has its sprinklers removed too.
+            // Sprinklers are matched to the current room by its id, so a room sharing its name
+            // keeps its sprinklers.
             if (SelValue.DeleteRoomSpary)
             {
                 FilteredElementCollector collector = new FilteredElementCollector(doc);
@@ -158,12 +158,11 @@ namespace RalbeTec.Spray
                 IList<Element> ElementCol = collector.ToElements();
                 if (ElementCol.Count > 0)
                 {
-                    string roomName = _room.Name;
                     foreach (Element e in collector.ToElements())
                     {
                         FamilyInstance fi = e as FamilyInstance;
 
-                        if (fi != null && fi.Room != null && roomName == fi.Room.Name)
+                        if (fi != null && fi.Room != null && fi.Room.Id == _room.Id)
                         {
                             // Grouped sprinklers are ungrouped before deletion, so the group no
                             // longer holds the deleted member.
@@ -420,11 +419,10 @@ namespace RalbeTec.Spray
         /// </summary>
         private void SetStartEdge(List<Curve> listCurve)
         {
-            // The minimum starts at zero, so the corner never lies above the origin. For example,
-            // corners (5,3) and (9,7) give pt0 = (0,0,0), not (5,3,0).
-            double dX = 0.0d;
-            double dY = 0.0d;
-            double dZ = 0.0d;
+            // The minimum corner of all the points: corners (5,3) and (9,7) give pt0 = (5,3,0).
+            double dX = double.MaxValue;
+            double dY = double.MaxValue;
+            double dZ = double.MaxValue;
             foreach (XYZ pt in ListXYZ)
             {
                 if (pt.X < dX) dX = pt.X;
@@ -749,8 +747,8 @@ namespace RalbeTec.Spray
             {
                 Line line0 = curve as Line;
                 // Only the first two edge crossings found in edge order are used as the segment
-                // ends.
-                if (!GeoMath.parallel(line0, line))
+                // ends; arc segments are skipped.
+                if (line0 != null && !GeoMath.parallel(line0, line))
                 {
                     XYZ pt = GeoMath.intersection(line0, line);
                     if (GeoMath.dot_online(pt, line0))
@@ -810,6 +808,9 @@ namespace RalbeTec.Spray
                     else
                     {
                         TaskDialog.Show("问题", "注意:\n两条参照辅助线不能平行！");
+                        // The parallel pair is removed before the lines are picked again.
+                        doc.Delete(firstModelCurve.Id);
+                        doc.Delete(secondModelCurve.Id);
                     }
                 }
                 trans.Commit();
@@ -817,6 +818,9 @@ namespace RalbeTec.Spray
             catch (Exception ex)
             {
                 trans.RollBack();
+                // The rollback removed the curves drawn in this transaction.
+                firstModelCurve = null;
+                secondModelCurve = null;
                 MessageBox.Show(ex.Message);
             }
         }

@@ -42,6 +42,7 @@ namespace Autodesk.Revit.DB
     {
         internal readonly SortedDictionary<int, Element> Elements = new SortedDictionary<int, Element>();
         internal Transaction OpenTransaction;
+        internal TransactionGroup OpenGroup;
         /// <summary>Set while Revit is idle and no add-in call is running, as when mouse hooks fire.</summary>
         internal bool OutsideApiContext;
         private int nextId = 1;
@@ -173,7 +174,13 @@ namespace Autodesk.Revit.DB
             return Status = TransactionStatus.Started;
         }
 
-        public TransactionStatus Commit() => Close(TransactionStatus.Committed);
+        public TransactionStatus Commit()
+        {
+            var undo = Undo;
+            var status = Close(TransactionStatus.Committed);
+            document.OpenGroup?.Undo.AddRange(undo);
+            return status;
+        }
 
         public TransactionStatus RollBack()
         {
@@ -197,6 +204,34 @@ namespace Autodesk.Revit.DB
             document.OpenTransaction = null;
             Undo = null;
             return Status = status;
+        }
+    }
+
+    /// <summary>Transactions committed while the group is open are undone together by its RollBack.</summary>
+    public class TransactionGroup
+    {
+        private readonly Document document;
+        internal readonly List<Action> Undo = new List<Action>();
+
+        public TransactionGroup(Document document, string name) { this.document = document; }
+
+        public TransactionStatus Start()
+        {
+            document.OpenGroup = this;
+            return TransactionStatus.Started;
+        }
+
+        public TransactionStatus Assimilate()
+        {
+            document.OpenGroup = null;
+            return TransactionStatus.Committed;
+        }
+
+        public TransactionStatus RollBack()
+        {
+            for (int i = Undo.Count - 1; i >= 0; i--) Undo[i]();
+            document.OpenGroup = null;
+            return TransactionStatus.RolledBack;
         }
     }
 
