@@ -89,7 +89,7 @@ namespace RalbeTec.Tests
             Assert.Equal(new ElementId(5), style.Parameters.Single(p => p.Definition.Name == "End Segment Pattern").Value);
 
             // A document with no "Center" line pattern still gets the style.
-            var bare = RevitHost.Session.Open("level \"Level 1\" 0\nview \"Level 1\" 1\nmodelline 0 0 0 10 0 0\n");
+            var bare = Model.Open("modelline 0 0 0 10 0 0\n", "level \"Level 1\" 0\nview \"Level 1\" 1\n");
             var line = bare.All<ModelLine>()[0];
             bare.Document.Invoke(t => DoLineStyle.SetLineStyle(bare.Document, line, "Red", new Color(255, 0, 0), 10));
             Assert.Same(Assert.Single(bare.All<GraphicsStyle>()), line.LineStyle);
