@@ -26,8 +26,8 @@ namespace RalbeTec
             Category newLineCat = doc.Settings.Categories.NewSubcategory(lineCat, "demoTest1");
 
             // Color components are bytes from 0 to 255.
-            Color xlsColor = new Color(250, 10, 0);
-            newLineCat.LineColor = xlsColor;
+            Color lineColor = new Color(250, 10, 0);
+            newLineCat.LineColor = lineColor;
 
             tr.Commit();
 

@@ -57,8 +57,7 @@ namespace RalbeTec
             // only reaches here after finding no style of that name.
             Category newLineCat = document.Settings.Categories.NewSubcategory(lineCat, graphicsStyleName);
 
-            Color xlsColor = color;
-            newLineCat.LineColor = xlsColor;
+            newLineCat.LineColor = color;
             // Only the projection weight is set; cut weight keeps its default.
             newLineCat.SetLineWeight(lineWeight, GraphicsStyleType.Projection);
 

@@ -159,7 +159,7 @@ namespace RalbeTec
             // depth across that edge, which is shown to the user in millimetres.
             Line LL0 = GetNormalLine(ListXYZ, longLine);
             Line LL2 = GetNormalLine(ListXYZ, shortLine);
-            SprayCtrl wpfSpray = new SprayCtrl(uidoc, InchtoMM(LL0.Length), InchtoMM(LL2.Length)); ;
+            SprayCtrl wpfSpray = new SprayCtrl(uidoc, FeettoMM(LL0.Length), FeettoMM(LL2.Length)); ;
             WPFDialog wPFDialog = new WPFDialog(wpfSpray, true);
             wPFDialog.Title.Content = SprayCtrl.Tiltle; ;
             wPFDialog.ShowDialog();
@@ -229,16 +229,16 @@ namespace RalbeTec
         }
 
         /// <summary>
-        /// Revit's internal length unit is the foot, which equals 304.8 mm, so these helpers
-        /// convert between millimetres and feet despite their names. Example: 3048 mm becomes 10.
+        /// Revit's internal length unit is the foot, which equals 304.8 mm. Example: 3048 mm
+        /// becomes 10.
         /// </summary>
-        private double MMtoInch(double mm)
+        private double MMtoFeet(double mm)
         {
             return mm / 304.8;
         }
-        private double InchtoMM(double inch)
+        private double FeettoMM(double feet)
         {
-            return inch * 304.8;
+            return feet * 304.8;
         }
         /// <summary>
         /// Returns the longest perpendicular from the given points to the line, ignoring points on
@@ -284,8 +284,8 @@ namespace RalbeTec
             foreach (var s in Sides)
             {
                 double MM = s;
-                XYZ xyz10 = GeoMath.linetopdN(xyz00, xyzline, MMtoInch(MM));
-                XYZ xyz11 = GeoMath.linetopdN(xyz01, xyzline, MMtoInch(MM));
+                XYZ xyz10 = GeoMath.linetopdN(xyz00, xyzline, MMtoFeet(MM));
+                XYZ xyz11 = GeoMath.linetopdN(xyz01, xyzline, MMtoFeet(MM));
                 Line line1 = Line.CreateBound(xyz10, xyz11);
 
 

@@ -61,8 +61,6 @@ namespace RalbeTec.Hook
         {
             return "RalbeTec Hook External Event";
         }
-        Autodesk.Revit.DB.XYZ az;
-        Autodesk.Revit.DB.ElementId bc;
         public void Execute(Autodesk.Revit.UI.UIApplication uiapp)
         {
             try
@@ -118,8 +116,8 @@ namespace RalbeTec.Hook
             }
         }
 
-        public Autodesk.Revit.DB.XYZ Positon { get => az; set => az = value; }
-        public Autodesk.Revit.DB.ElementId eleId { get => bc; set => bc = value; }
+        public Autodesk.Revit.DB.XYZ Positon { get; set; }
+        public Autodesk.Revit.DB.ElementId eleId { get; set; }
 
         /// <summary>
         /// Replaces the line with one from its start point to Positon. On any failure the rollback

@@ -187,8 +187,8 @@ namespace RalbeTec.Spray
                 // The dimension line starts 1500 mm past the end of the long reference edge and
                 // runs 100 mm along its normal, which fixes the direction the dimension measures
                 // in.
-                XYZ pt_LN_end = GeoMath.linetopdN(longLine.GetEndPoint(1), longLine.Direction, MMtoInch(1500));
-                XYZ pt_LN_end_ref = GeoMath.linetopdN(pt_LN_end, longLine_Norm.Direction, MMtoInch(100));
+                XYZ pt_LN_end = GeoMath.linetopdN(longLine.GetEndPoint(1), longLine.Direction, MMtoFeet(1500));
+                XYZ pt_LN_end_ref = GeoMath.linetopdN(pt_LN_end, longLine_Norm.Direction, MMtoFeet(100));
                 Line lineDim_LN = Line.CreateBound(pt_LN_end, pt_LN_end_ref);
                 ReferenceArray referArra_LN = new ReferenceArray();
                 // Offset guides and the room edges parallel to the first reference line together
@@ -207,8 +207,8 @@ namespace RalbeTec.Spray
                 elementIdCol.Add(dim_LN.Id);
                 // Same layout for the second direction: 1500 mm past the short edge end, 100 mm
                 // along its normal.
-                XYZ pt_SH_end = GeoMath.linetopdN(shortLine.GetEndPoint(1), shortLine.Direction, MMtoInch(1500));
-                XYZ pt_SH_end_ref = GeoMath.linetopdN(pt_SH_end, shortLine_Norm.Direction, MMtoInch(100));
+                XYZ pt_SH_end = GeoMath.linetopdN(shortLine.GetEndPoint(1), shortLine.Direction, MMtoFeet(1500));
+                XYZ pt_SH_end_ref = GeoMath.linetopdN(pt_SH_end, shortLine_Norm.Direction, MMtoFeet(100));
                 Line lineDim_SH = Line.CreateBound(pt_SH_end, pt_SH_end_ref);
                 ReferenceArray referArra_SH = new ReferenceArray();
                 foreach (DetailCurve curveSH in shortDetailLineCol)
@@ -539,8 +539,8 @@ namespace RalbeTec.Spray
 
             // GetSides receives the depth in millimetres and returns the offsets in millimetres
             // from the base edge.
-            var longSideSides = SelValue.GetSides(InchtoMM(longLine_Norm.Length));
-            var shortSideSides = SelValue.GetSides(InchtoMM(shortLine_Norm.Length));
+            var longSideSides = SelValue.GetSides(FeettoMM(longLine_Norm.Length));
+            var shortSideSides = SelValue.GetSides(FeettoMM(shortLine_Norm.Length));
 
             View thisview = doc.ActiveView;
 
@@ -671,17 +671,17 @@ namespace RalbeTec.Spray
             view.SetElementOverrides(Id, ogs);
         }
 
-        private double MMtoInch(double mm)
+        private double MMtoFeet(double mm)
         {
             // Divides by 304.8 mm per foot, the internal length unit. For example, 1500 mm gives
             // about 4.921.
             return mm / 304.8;
         }
 
-        private double InchtoMM(double inch)
+        private double FeettoMM(double feet)
         {
-            // The inverse of MMtoInch: 4.921 gives about 1500 mm.
-            return inch * 304.8;
+            // The inverse of MMtoFeet: 4.921 gives about 1500 mm.
+            return feet * 304.8;
         }
 
         /// <summary>
@@ -727,8 +727,8 @@ namespace RalbeTec.Spray
             {
                 // Both endpoints are shifted the same distance along the normal, so each offset
                 // line stays parallel to the base edge.
-                XYZ pt0a = GeoMath.linetopdN(pt0, dir, MMtoInch(side));
-                XYZ pt1a = GeoMath.linetopdN(pt1, dir, MMtoInch(side));
+                XYZ pt0a = GeoMath.linetopdN(pt0, dir, MMtoFeet(side));
+                XYZ pt1a = GeoMath.linetopdN(pt1, dir, MMtoFeet(side));
                 Line line1 = Line.CreateBound(pt0a, pt1a);
 
                 // The raw offset line is trimmed to the room outline; an offset that crosses fewer
@@ -841,21 +841,21 @@ namespace RalbeTec.Spray
             }
             else if (type == typeof(ModelLine))
             {
-                ModelLine theWall = element as ModelLine;
+                ModelLine modelLine = element as ModelLine;
 
-                curve = theWall.GeometryCurve;
+                curve = modelLine.GeometryCurve;
             }
             else if (type == typeof(DetailLine))
             {
-                DetailLine theWall = element as DetailLine;
+                DetailLine detailLine = element as DetailLine;
 
-                curve = theWall.GeometryCurve;
+                curve = detailLine.GeometryCurve;
             }
             else if (type == typeof(Grid))
             {
-                Grid theWall = element as Grid;
+                Grid grid = element as Grid;
 
-                curve = theWall.Curve;
+                curve = grid.Curve;
             }
             XYZ pt0 = curve.GetEndPoint(0);
             XYZ pt1 = curve.GetEndPoint(1);

@@ -14,7 +14,7 @@ using Color = System.Drawing.Color;
 
 namespace RalbeTec
 {
-    class GetNote : IValueConverter
+    class VisibilityToBoolConverter : IValueConverter
     {
         public object Convert(object value, Type targetType
           , object parameter, System.Globalization.CultureInfo culture)
