@@ -21,7 +21,7 @@ namespace RalbeTec
             {
                 ReferenceArray arr = new ReferenceArray();
                 Line l = (wall.Location as LocationCurve).Curve as Line;
-                XYZ xyz = ((wall.Location as LocationCurve).Curve as Line).Direction;
+                XYZ xyz = l.Direction;
                 Options option = new Options();
                 // Without ComputeReferences the face references are null and cannot be
                 // dimensioned.

@@ -156,12 +156,10 @@ namespace RalbeTec
 
             }
             // Throws if no symbol matched, because familySymbol is still null.
-            // A family symbol is itself the element type whose preview is wanted.
-            ElementType elemType = familySymbol;
             // The preview is requested at 300 by 300 pixels.
             System.Drawing.Size size = new System.Drawing.Size(300,300);
           
-           System.Drawing.Bitmap bitmap= elemType.GetPreviewImage(size);
+           System.Drawing.Bitmap bitmap= familySymbol.GetPreviewImage(size);
            return bitmap;
 
         }

@@ -159,9 +159,9 @@ namespace RalbeTec
             // depth across that edge, which is shown to the user in millimetres.
             Line LL0 = GetNormalLine(ListXYZ, longLine);
             Line LL2 = GetNormalLine(ListXYZ, shortLine);
-            SprayCtrl wpfSpray = new SprayCtrl(uidoc, FeettoMM(LL0.Length), FeettoMM(LL2.Length)); ;
+            SprayCtrl wpfSpray = new SprayCtrl(uidoc, FeettoMM(LL0.Length), FeettoMM(LL2.Length));
             WPFDialog wPFDialog = new WPFDialog(wpfSpray, true);
-            wPFDialog.Title.Content = SprayCtrl.Tiltle; ;
+            wPFDialog.Title.Content = SprayCtrl.Tiltle;
             wPFDialog.ShowDialog();
             // Nothing is drawn unless the dialog confirms.
             if (wPFDialog.IsReturn)
@@ -169,18 +169,14 @@ namespace RalbeTec
 
                 foreach (var l in GetOffsetLines(longLine, LL0, wpfSpray.LongSides))
                 {
-                    Line line = l;
-                    ModelCurve modelCurve = doc.Create.NewModelCurve(line, doc.ActiveView.SketchPlane) as ModelLine;
-                    ElementId id = modelCurve.Id;
-                    elementIdCol.Add(id);
+                    ModelCurve modelCurve = doc.Create.NewModelCurve(l, doc.ActiveView.SketchPlane);
+                    elementIdCol.Add(modelCurve.Id);
                     longModelLineCol.Add(modelCurve);
                 }
                 foreach (var l in GetOffsetLines(shortLine, LL2, wpfSpray.ShortSides))
                 {
-                    Line line = l;
-                    ModelCurve modelCurve = doc.Create.NewModelCurve(line, doc.ActiveView.SketchPlane) as ModelLine;
-                    ElementId id = modelCurve.Id;
-                    elementIdCol.Add(id);
+                    ModelCurve modelCurve = doc.Create.NewModelCurve(l, doc.ActiveView.SketchPlane);
+                    elementIdCol.Add(modelCurve.Id);
                     shortModelLineCol.Add(modelCurve);
                 }
                 var familySymbol = wpfSpray.familySymbol;
@@ -283,9 +279,8 @@ namespace RalbeTec
             XYZ xyz01 = line.GetEndPoint(1);
             foreach (var s in Sides)
             {
-                double MM = s;
-                XYZ xyz10 = GeoMath.linetopdN(xyz00, xyzline, MMtoFeet(MM));
-                XYZ xyz11 = GeoMath.linetopdN(xyz01, xyzline, MMtoFeet(MM));
+                XYZ xyz10 = GeoMath.linetopdN(xyz00, xyzline, MMtoFeet(s));
+                XYZ xyz11 = GeoMath.linetopdN(xyz01, xyzline, MMtoFeet(s));
                 Line line1 = Line.CreateBound(xyz10, xyz11);
 
 

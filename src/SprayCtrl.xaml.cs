@@ -100,7 +100,6 @@ namespace RalbeTec
             comboBox1.ItemsSource = familys;
             // With no sprinkler family loaded, both lists are empty and familySymbol stays null.
             familyName = familys.FirstOrDefault();
-            comboBox1.ItemsSource = familys;
             comboBox1.SelectedItem = familyName;
             var types = DoFamily.GetFamilySymbolNameList(doc, builtInCategory, familyName);
             familySymbolName = types.FirstOrDefault();

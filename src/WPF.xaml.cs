@@ -72,13 +72,11 @@ namespace RalbeTec
             if (myExEvent == null) return;
             if (myHandler.GetType() == typeof(RalbeTec.Spray.RequestHandler))
             {
-                RalbeTec.Spray.RequestHandler spraywpfHandler = myHandler as RalbeTec.Spray.RequestHandler;
-                spraywpfHandler.Request.Make((RalbeTec.Spray.RequestId)request);
+                ((RalbeTec.Spray.RequestHandler)myHandler).Request.Make((RalbeTec.Spray.RequestId)request);
             }
             else if (myHandler.GetType() == typeof(RalbeTec.Hook.RequestHandler))
             {
-                RalbeTec.Hook.RequestHandler hookwpfHandler = myHandler as RalbeTec.Hook.RequestHandler;
-                hookwpfHandler.Request.Make((RalbeTec.Hook.RequestId)request);
+                ((RalbeTec.Hook.RequestHandler)myHandler).Request.Make((RalbeTec.Hook.RequestId)request);
             }
             // Raise only queues the handler for Revit to run later, so the window disables itself
             // until WakeUp is called.

@@ -26,8 +26,7 @@ namespace RalbeTec.ExtEvent
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            ExternalEventHelper m_ExternalEventHelper = CmdExternalEvent.Instance.ExternalEventHelper;
-            m_ExternalEventHelper.Invoke((uiapp) =>
+            CmdExternalEvent.Instance.ExternalEventHelper.Invoke((uiapp) =>
             {
                 UIDocument uidoc = uiapp.ActiveUIDocument;
                 Document doc = uidoc.Document;

@@ -31,9 +31,8 @@ namespace RalbeTec.Hook
         {
             // The change is passed as a lambda that takes the UIApplication. doc.Invoke wraps it
             // in a transaction, which setting an override needs.
-            helper.Invoke(m =>
+            helper.Invoke(uiapp =>
             {
-                UIApplication uiapp = m;
                 UIDocument uidoc = uiapp.ActiveUIDocument;
                 Document doc=uidoc.Document;
                 doc.Invoke(x=> {
@@ -45,9 +44,8 @@ namespace RalbeTec.Hook
 
         private void Button1_Click(object sender, RoutedEventArgs e)
         {
-            helper.Invoke(m =>
+            helper.Invoke(uiapp =>
             {
-                UIApplication uiapp = m;
                 UIDocument uidoc = uiapp.ActiveUIDocument;
                 Document doc = uidoc.Document;
                 doc.Invoke(x => {

@@ -71,7 +71,7 @@ namespace RalbeTec.Hook
                         wpf.Title.Content = TestUc.Tiltle;
                         // Making Revit's main window the owner keeps the panel above it and
                         // minimizes the panel with it.
-                        var MainFormWinHandle = new System.Windows.Interop.WindowInteropHelper(wpf) {Owner =Autodesk.Windows.ComponentManager.ApplicationWindow};
+                        new System.Windows.Interop.WindowInteropHelper(wpf) {Owner =Autodesk.Windows.ComponentManager.ApplicationWindow};
                         wpf.Show();
                     }
             }

@@ -196,8 +196,7 @@ namespace RalbeTec.Spray
                 // edge.
                 foreach (DetailCurve curveLN in longDetailLineCol)
                 {
-                    DetailLine curveNor = (DetailLine)curveLN;
-                    referArra_LN.Append(curveNor.GeometryCurve.Reference);
+                    referArra_LN.Append(curveLN.GeometryCurve.Reference);
                 }
                 foreach (DetailLine curveLN in listlongCurve)
                 {
@@ -213,8 +212,7 @@ namespace RalbeTec.Spray
                 ReferenceArray referArra_SH = new ReferenceArray();
                 foreach (DetailCurve curveSH in shortDetailLineCol)
                 {
-                    DetailLine curveNor = (DetailLine)curveSH;
-                    referArra_SH.Append(curveNor.GeometryCurve.Reference);
+                    referArra_SH.Append(curveSH.GeometryCurve.Reference);
                 }
                 foreach (DetailLine curveSH in listshortCurve)
                 {
@@ -234,23 +232,19 @@ namespace RalbeTec.Spray
                 List<ElementId> listId = new List<ElementId>();
                 foreach (DetailCurve curve in longDetailLineCol)
                 {
-                    DetailLine thecurve = (DetailLine)curve;
-                    listId.Add(thecurve.Id);
+                    listId.Add(curve.Id);
                 }
                 foreach (DetailCurve curve in shortDetailLineCol)
                 {
-                    DetailLine thecurve = (DetailLine)curve;
-                    listId.Add(thecurve.Id);
+                    listId.Add(curve.Id);
                 }
                 foreach (DetailLine curve in listlongCurve)
                 {
-                    DetailLine thecurve = curve;
-                    listId.Add(thecurve.Id);
+                    listId.Add(curve.Id);
                 }
                 foreach (DetailLine curve in listshortCurve)
                 {
-                    DetailLine thecurve = curve;
-                    listId.Add(thecurve.Id);
+                    listId.Add(curve.Id);
                 }
                 // Temporary hiding affects only the active view and does not change the saved
                 // visibility of the guides, which stay in the group.
@@ -363,8 +357,7 @@ namespace RalbeTec.Spray
                         {
                             if (curve != null)
                             {
-                                ElementId Id = curve.Id;
-                                doc.Delete(Id);
+                                doc.Delete(curve.Id);
                             }
                         }
                     }
@@ -470,8 +463,7 @@ namespace RalbeTec.Spray
             XYZ ptSline1 = SelValue.secondLine.GetEndPoint(1);
             foreach (ModelCurve mc in ListModelCurve)
             {
-                ModelCurve mCurve = mc;
-                Curve curve = mCurve.GeometryCurve;
+                Curve curve = mc.GeometryCurve;
                 XYZ pt0 = curve.GetEndPoint(0);
                 XYZ pt1 = curve.GetEndPoint(1);
                 // Every room edge parallel to the first reference line becomes a guide; the first
@@ -494,8 +486,7 @@ namespace RalbeTec.Spray
             }
             foreach (ModelCurve mc in ListModelCurve)
             {
-                ModelCurve mCurve = mc;
-                Curve curve = mCurve.GeometryCurve;
+                Curve curve = mc.GeometryCurve;
 
                 XYZ pt0 = curve.GetEndPoint(0);
                 XYZ pt1 = curve.GetEndPoint(1);
@@ -519,8 +510,7 @@ namespace RalbeTec.Spray
             // the model curves are removed in the same transaction.
             foreach (ModelCurve mc in ListModelCurve)
             {
-                ModelCurve mCurve = mc;
-                doc.Delete(mCurve.Id);
+                doc.Delete(mc.Id);
             }
         }
 
@@ -603,8 +593,6 @@ namespace RalbeTec.Spray
         //创建族
         private void CreatFamilyInstance(FamilySymbol familySymbol, XYZ pt)
         {
-            Room tempRoom = _room;
-
             Level level = null;
             double height = 0;
 
@@ -620,10 +608,10 @@ namespace RalbeTec.Spray
                     }
                 case SelHeightWay.RoomOffset:
                     {
-                        level = doc.GetElement(tempRoom.LevelId) as Level;
+                        level = doc.GetElement(_room.LevelId) as Level;
                         // Height is the room's upper offset minus its base offset. For example,
                         // 3.0 minus 0.5 gives 2.5 in internal units.
-                        height = tempRoom.LimitOffset - tempRoom.BaseOffset;
+                        height = _room.LimitOffset - _room.BaseOffset;
                         break;
                     }
                 case SelHeightWay.SkePlan:
@@ -878,12 +866,12 @@ namespace RalbeTec.Spray
                 IList<Reference> references = uidoc.Selection.PickObjects(ObjectType.Element, new RoomSelectionFilter(), "选择房间");
                 if (references != null)
                 {
-                    Room _room;
+                    Room room;
                     foreach(Reference reference in references)
                     {
-                        _room = doc.GetElement(reference) as Room;
-                        SelValue.rooms.Add(_room);
-                        SetRoomLineStyle(_room);
+                        room = doc.GetElement(reference) as Room;
+                        SelValue.rooms.Add(room);
+                        SetRoomLineStyle(room);
                     }
                     // A fresh room selection allows PlaceSpray to run again.
                     completed = false;
