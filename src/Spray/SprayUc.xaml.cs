@@ -263,7 +263,7 @@ namespace RalbeTec.Spray
                 case "rb01":
                     popup1.IsOpen = false;
                     rb12.IsEnabled = true;
-                    wpf.MakeRequest(1);
+                    wpf.MakeRequest((int)RequestId.SelectRooms);
                     break;
                 case "rb02":
                     popup1.IsOpen = true;
@@ -370,8 +370,7 @@ namespace RalbeTec.Spray
                 switch (rb.Name)
                 {
                     case "rb21":
-                        // Request 2 starts room picking.
-                        wpf.MakeRequest(2);
+                        wpf.MakeRequest((int)RequestId.SelectReferLine);
                         break;
                     case "rb22":
                         break;
